@@ -13,10 +13,11 @@ public abstract class MainScene : IDisposable
 	protected CubeControllerScript cubes;
 	protected Transform sphere, holder, camera;
 
-	protected void Build(float best = 0, float timerStart = 0)
+	protected void Build(float best = 0, float timerStart = 0, Action beforeStart = null)
 	{
 		PlayerPrefs.SetFloat("highscore", best);
 		Scenes.BuildMain(timerStart);
+		if (beforeStart != null) beforeStart();
 		Frames(1);
 		player = Scenes.Find<CollisionBehavior>("PlayerCylinder");
 		time = Scenes.Find<TimeReadoutScript>("TimeReadout");

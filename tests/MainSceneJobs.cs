@@ -23,6 +23,7 @@ public class MainSceneJobs : MainScene
 		Assert.Equal((first.colorPick + 1) % 3, Live()[1].colorPick);
 		Until(() => first.transform.localScale.x <= first.scaleDeact);
 		Assert.All(first.CubeSides, side => Assert.False(side.collider.enabled));
+		Assert.True(first.shrinkSpeed > 6.5f);
 		Until(() => !Live().Contains(first));
 		Assert.True(first.transform.localScale.x <= first.scaleMin);
 	}
