@@ -83,9 +83,8 @@ namespace UnityEngine
 			foreach (Routine routine in routines.ToArray())
 				if (Time.frameCount >= routine.frame && Time.time >= routine.time) Resume(routine);
 			Broadcast("LateUpdate");
-			foreach (GameObject o in objects)
-				foreach (AudioSource source in o.components.OfType<AudioSource>())
-					if (source.playing && o.activeInHierarchy) source.time += Time.deltaTime * source.pitch;
+			foreach (AudioSource source in Active<AudioSource>())
+				if (source.playing) source.time += Time.deltaTime * source.pitch;
 
 			List<GameObject> removed = doomed.Distinct().ToList();
 			doomed.Clear();
@@ -97,9 +96,15 @@ namespace UnityEngine
 			routines.RemoveAll(routine => !routine.owner.gameObject.inScene);
 		}
 
+		// The components of a kind on the scene's objects that are active in the hierarchy.
+		static IEnumerable<T> Active<T>()
+		{
+			return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>());
+		}
+
 		static List<MonoBehaviour> Behaviours()
 		{
-			return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
+			return Active<MonoBehaviour>().Where(b => b.enabled).ToList();
 		}
 
 		static bool Live(MonoBehaviour behaviour)
@@ -178,7 +183,7 @@ namespace UnityEngine
 		// Trigger contacts between solid volumes: OnTriggerEnter on the first frame, OnTriggerStay after.
 		static void Triggers()
 		{
-			List<Collider> colliders = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+			List<Collider> colliders = Active<Collider>().Where(c => c.enabled).ToList();
 			HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < colliders.Count; i++)
 			{
@@ -207,15 +212,11 @@ namespace UnityEngine
 			if (b is SphereCollider && !(a is SphereCollider)) return Overlap(b, a);
 			SphereCollider sphere = a as SphereCollider;
 			if (sphere == null) return false;
-			Transform t = sphere.transform;
-			Vector3 centre = t.TransformPoint(sphere.center), scale = t.lossyScale;
-			float radius = sphere.radius * Math.Max(Math.Abs(scale.x), Math.Max(Math.Abs(scale.y), Math.Abs(scale.z)));
+			Vector3 centre = sphere.transform.TransformPoint(sphere.center);
 			if (b is SphereCollider)
 			{
 				SphereCollider other = (SphereCollider)b;
-				Vector3 otherScale = other.transform.lossyScale;
-				float otherRadius = other.radius * Math.Max(Math.Abs(otherScale.x), Math.Max(Math.Abs(otherScale.y), Math.Abs(otherScale.z)));
-				return (centre - other.transform.TransformPoint(other.center)).magnitude <= radius + otherRadius;
+				return (centre - other.transform.TransformPoint(other.center)).magnitude <= Radius(sphere) + Radius(other);
 			}
 			BoxCollider box = (BoxCollider)b;
 			Transform bt = box.transform;
@@ -223,7 +224,14 @@ namespace UnityEngine
 			Vector3[] axes = { bt.right, bt.up, bt.forward };
 			float[] extents = { Math.Abs(half.x), Math.Abs(half.y), Math.Abs(half.z) };
 			for (int i = 0; i < 3; i++) closest += axes[i] * Mathf.Clamp(Vector3.Dot(offset, axes[i]), -extents[i], extents[i]);
-			return (offset - closest).magnitude <= radius;
+			return (offset - closest).magnitude <= Radius(sphere);
+		}
+
+		// A sphere's radius in the world: scaled by its largest axis.
+		static float Radius(SphereCollider sphere)
+		{
+			Vector3 scale = sphere.transform.lossyScale;
+			return sphere.radius * Math.Max(Math.Abs(scale.x), Math.Max(Math.Abs(scale.y), Math.Abs(scale.z)));
 		}
 
 		// Instantiate: copies the hierarchy with its components; public fields and arrays are copied,
