@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The main scene as Play builds it, stepped frame by frame; a script error fails the test.</summary>
+/// <summary>Steps the scenes as Play builds them, frame by frame; a script error fails the test.</summary>
 public abstract class MainScene : IDisposable
 {
 	protected CollisionBehavior player;

@@ -1,16 +1,10 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>One test for each job of the hg and proto scenes, numbered as in GAME.md.</summary>
-public class OtherScenesJobs : IDisposable
+public class OtherScenesJobs : MainScene
 {
-	static void Frames(int count, params string[] keys)
-	{
-		for (int i = 0; i < count; i++) Engine.Step(keys);
-	}
-
 	[Fact]
 	public void Job17_TurningMovesTheHolderAndTheRigFollows()
 	{
@@ -79,6 +73,4 @@ public class OtherScenesJobs : IDisposable
 		for (int i = 0; i < 1000 && camera.backgroundColor.Equals(Color.black); i++) Frames(1);
 		Assert.NotEqual(Color.black, camera.backgroundColor);
 	}
-
-	public void Dispose() { Assert.Equal(0, Engine.errors); }
 }
