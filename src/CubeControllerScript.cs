@@ -136,6 +136,8 @@ public class CubeControllerScript : MonoBehaviour
 		
 		collisionBehaviorScript = (CollisionBehavior)GameObject.Find("PlayerCylinder").GetComponent(typeof(CollisionBehavior));
 		
+		timeReadoutScript = (TimeReadoutScript)timeReadout.GetComponent(typeof(TimeReadoutScript));
+		
 		// Without a start screen the first cube is spawned right away, from pattern 0 with
 		// defaults taken from that prefab.
 		if (collisionBehaviorScript.useStartScreen == false)
@@ -179,10 +181,6 @@ public class CubeControllerScript : MonoBehaviour
 		}
     	
 		materialArraySize = i;
-		
-		// Set after the first cube got its timeReadoutScript, so that cube receives the value held
-		// before this line.
-		timeReadoutScript = (TimeReadoutScript)timeReadout.GetComponent(typeof(TimeReadoutScript));
 	}
 	
 	// Update is called once per frame
@@ -371,9 +369,9 @@ public class CubeControllerScript : MonoBehaviour
 					{
 						nextCubeScript.doPulseRimScale = false;
 						
-						// With both flags on, every 45 cube except the one spawned at count 1
-						// keeps its doubled rim.
-						if (pulseLast45 == true && series45CountLeft != 1)
+						// With both flags on, only the last 45 cube, spawned at count 1, keeps
+						// its doubled rim.
+						if (pulseLast45 == true && series45CountLeft == 1)
 						{
 							nextCubeScript.doPulseRimScale = true;
 						}
@@ -614,6 +612,7 @@ public class CubeControllerScript : MonoBehaviour
 		
 		prevCubeSeries90 = false;
 		prevCubeSeriesOpposite = false;
+		prevCubeSeries45 = false;
 		
 		allowReverse90 = false;
 		

@@ -26,6 +26,8 @@ public class MainSceneJobs : MainScene
 		Assert.True(first.shrinkSpeed > 6.5f);
 		Until(() => !Live().Contains(first));
 		Assert.True(first.transform.localScale.x <= first.scaleMin);
+		Build(0, 0, () => Scenes.Find<CollisionBehavior>("PlayerCylinder").useStartScreen = false);
+		Assert.Equal(time, Live().Single().timeReadoutScript);
 	}
 
 	[Fact]
