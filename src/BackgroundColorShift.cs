@@ -5,10 +5,6 @@ using UnityEngine;
 	public float smoothPercent = 20;
 	public Color targetColor = Color.black;
 
-    public BackgroundColorShift()
-    {
-    }
-
     public virtual void Start() 
 	{	
 		camera.backgroundColor = Color.black;

@@ -3,10 +3,6 @@ using UnityEngine;
 [System.Serializable]public class CameraControl_LookAt : MonoBehaviour {
 	
 
-    public CameraControl_LookAt()
-    {
-    }
-
     public virtual void Start() 
 	{
 	}

@@ -12,10 +12,6 @@ using UnityEngine;
 	
 	internal Transform myTransform;
 	
-    public FloatingTimeReadout()
-    {
-    }
-
     public virtual void Start() 
 	{
 		textMesh = (TextMesh) GetComponent(typeof(TextMesh));

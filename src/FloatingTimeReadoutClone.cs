@@ -9,10 +9,6 @@ using UnityEngine;
 	internal TextMesh textMesh;
 	internal TextMesh parentTextMesh;
 	
-    public FloatingTimeReadoutClone()
-    {
-    }
-
     public virtual void Start() 
 	{
 		textMesh = (TextMesh) GetComponent(typeof(TextMesh));

@@ -9,7 +9,6 @@ public class FollowTransform : MonoBehaviour
 	//-----------------
 
 	private Transform thisTransform;
-	public FollowTransform () {}
 
 	public virtual void Start ()
 	{

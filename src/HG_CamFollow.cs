@@ -34,10 +34,6 @@ using UnityEngine;
 	internal int direction = 1;
 	internal float tiltSpeedMult = 1;
 	
-    public HG_CamFollow()
-    {
-    }
-
     public virtual void Start() 
 	{
 		myTransform = transform;

@@ -22,10 +22,6 @@ using UnityEngine;
 	internal float rotateSpeed;
 	
 	
-    public HG_KeyboardControl()
-    {
-    }
-
     public virtual void Start() 
 	{
 		myTransform = transform;

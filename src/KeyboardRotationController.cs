@@ -35,10 +35,6 @@ using UnityEngine;
 	internal Transform rotAveTransform;
 	
 	
-    public KeyboardRotationController()
-    {
-    }
-
     public virtual void Start() 
 	{
 		// An object named "CubeController" must exist to supply presumptiveFrameRate.

@@ -13,10 +13,6 @@ using UnityEngine;
 		Application.targetFrameRate = (int) targetFramerate;
 	}
 
-	public LimitFrameRate()
-    {
-    }
-
     public virtual void Update() 
 	{
 		if(garbageCollectEachSecond) 

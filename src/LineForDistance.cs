@@ -12,10 +12,6 @@ using UnityEngine;
 	
 	internal Vector3 directionVector;
 
-    public LineForDistance()
-    {
-    }
-
     public virtual void Start() 
 	{
 		myTransform = transform;

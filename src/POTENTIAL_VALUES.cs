@@ -1,12 +1,8 @@
 using UnityEngine;
 
+/// <summary>
+/// Empty component with no fields or methods; it adds no behaviour to the object it is attached to.
+/// </summary>
 [System.Serializable]
 public class POTENTIAL_VALUES : MonoBehaviour {
-
-	/// <summary>
-	/// Empty class. Unity builds MonoBehaviours itself, and this constructor sets nothing.
-	/// </summary>
-	public POTENTIAL_VALUES () {
-
-	}
 }
