@@ -27,12 +27,10 @@ public class AutoRotate : MonoBehaviour {
 	}
 	
 	public void Update () {
-		var myBool = true;
-		
 		// variate the speed by adding or subtracting from the speed via a random amount
 		// keep the speed between min and max
 		
-		if (rotX == myBool) {
+		if (rotX) {
 			// Each enabled axis drifts by up to 2 per frame and is then clamped to the
 			// speedMin..speedMax range, so a start value outside it snaps to the nearest bound on
 			// the first frame.
@@ -40,12 +38,12 @@ public class AutoRotate : MonoBehaviour {
 			if (speedX > speedMax) speedX = speedMax;
 			if (speedX < speedMin) speedX = speedMin;
 		}
-		if (rotY == myBool) {
+		if (rotY) {
 			speedY += Random.Range(-2f, 2f);
 			if (speedY > speedMax) speedY = speedMax;
 			if (speedY < speedMin) speedY = speedMin;
 		}
-		if (rotZ == myBool) {
+		if (rotZ) {
 			speedZ += Random.Range(-2f, 2f);
 			if (speedZ > speedMax) speedZ = speedMax;
 			if (speedZ < speedMin) speedZ = speedMin;

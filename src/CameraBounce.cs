@@ -103,7 +103,7 @@ public class CameraBounce : MonoBehaviour {
 					// second at any frame rate.
 					var value = Mathf.Lerp(myTransform.localPosition.y, halfwayPoint, 0.1f * Time.deltaTime * 60);
 					var hop = myTransform.localPosition;
-					myTransform.localPosition = hop = new Vector3(hop.x, value, hop.z);
+					myTransform.localPosition = new Vector3(hop.x, value, hop.z);
 				}
 			} else {
 				// PingPong sweeps 0..distanceDiff and back, so the height stays between
@@ -111,7 +111,7 @@ public class CameraBounce : MonoBehaviour {
 				pingPongValue = Mathf.PingPong(timeCounter * pingPongSpeed, distanceDiff);
 				var newYPos = minDistance + pingPongValue;
 				var temp2 = myTransform.localPosition;
-				myTransform.localPosition = temp2 = new Vector3(temp2.x, newYPos, temp2.z);
+				myTransform.localPosition = new Vector3(temp2.x, newYPos, temp2.z);
 			}
 			
 			if (doShakeBefore60) {
@@ -120,22 +120,20 @@ public class CameraBounce : MonoBehaviour {
 				if (timeReadoutScript.timer >= 55 && timeReadoutScript.goalHandled == false) {
 					var amt = Random.Range(-shakeAmt,shakeAmt);
 					var temp1 = myTransform.localPosition;
-					myTransform.localPosition = temp1 = new Vector3(amt, temp1.y, temp1.z);
+					myTransform.localPosition = new Vector3(amt, temp1.y, temp1.z);
 					
 					amt = Random.Range(-shakeAmt,shakeAmt);
 					var temp3 = myTransform.localPosition;
-					myTransform.localPosition = temp3 = new Vector3(temp3.x, temp3.y, amt);
+					myTransform.localPosition = new Vector3(temp3.x, temp3.y, amt);
 				}
 				
 				// While the empty goal runs, x and z are held at zero.
 				if (timeReadoutScript.doingEmptyGoal == true) {
-					var amtNone = 0;
 					var temp5 = myTransform.localPosition;
-					myTransform.localPosition = temp5 = new Vector3(amtNone, temp5.y, temp5.z);
+					myTransform.localPosition = new Vector3(0, temp5.y, temp5.z);
 					
-					amtNone = 0;
 					var temp6 = myTransform.localPosition;
-					myTransform.localPosition = temp6 = new Vector3(temp6.x, temp6.y, amtNone);
+					myTransform.localPosition = new Vector3(temp6.x, temp6.y, 0);
 				}
 			}
 			
@@ -151,7 +149,7 @@ public class CameraBounce : MonoBehaviour {
 			// On death the camera eases down toward a height of 1.
 			var newY = Mathf.Lerp(myTransform.localPosition.y, 1, 0.2f * Time.deltaTime * 60);
 			var temp4 = myTransform.localPosition;
-			myTransform.localPosition = temp4 = new Vector3(temp4.x, newY, temp4.z);
+			myTransform.localPosition = new Vector3(temp4.x, newY, temp4.z);
 			
 			if (doPost60Adjust) {
 				maxDistance = origMax;

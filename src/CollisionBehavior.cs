@@ -335,12 +335,12 @@ public class CollisionBehavior : MonoBehaviour {
 			// small fixed shift; the new-best text goes at the left edge.
 			var percentPos = pbWidth * 0.5f - 0.0072796f;
 			var temp = percentageText.transform.localPosition;
-			percentageText.transform.localPosition = temp = new Vector3 (percentPos, temp.y, temp.z);
+			percentageText.transform.localPosition = new Vector3 (percentPos, temp.y, temp.z);
 
 			if (useNewBest) {
 				var newBestPos = -pbWidth * 0.5f;
 				var temp2 = newBestText.transform.localPosition;
-				newBestText.transform.localPosition = temp2 = new Vector3 (newBestPos, temp2.y, temp2.z);
+				newBestText.transform.localPosition = new Vector3 (newBestPos, temp2.y, temp2.z);
 			}
 		}
 	}

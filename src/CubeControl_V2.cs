@@ -96,10 +96,6 @@ public class CubeControl_V2 : MonoBehaviour
 // Use this for initialization
 	public void Start () 
 	{
-		// Compared against startRotRandom below, so a random rotation is applied only when
-		// startRotRandom is true.
-		bool startRotIsRandom = true;
-		
 		// cubeController must be set by the spawner before Start runs, or this lookup fails.
 		cubeControllerScript = (CubeControllerScript)cubeController.GetComponent(typeof(CubeControllerScript));
 		presumptiveFrameRate = cubeControllerScript.presumptiveFrameRate;
@@ -115,7 +111,7 @@ public class CubeControl_V2 : MonoBehaviour
 		}
 		
 		//Random Rotation
-		if (startRotRandom == startRotIsRandom)
+		if (startRotRandom == true)
 		{
 			// Random.Range with int arguments excludes the max, so each angle is a whole degree
 			// from 0 to 359.

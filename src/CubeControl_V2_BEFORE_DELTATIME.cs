@@ -69,8 +69,6 @@ public class CubeControl_V2_BEFORE_DELTATIME : MonoBehaviour {
 	// Update is called once per frame
 	public virtual void Update () {
 
-		bool spawnedFlag = true;
-
 	// The shrink is a fixed amount per frame, so its speed follows the frame rate: with
 	// shrinkSpeed 5, scale drops 0.005 per frame, 0.3 per second at 60 fps.
 	transform.localScale -= new Vector3 (shrinkSpeed / 1000, shrinkSpeed / 1000, shrinkSpeed / 1000);
@@ -98,7 +96,7 @@ public class CubeControl_V2_BEFORE_DELTATIME : MonoBehaviour {
 		// Before Destroying Everything, set the next cube's color.
 
 		CubeControl_V2 cubeScript;
-		if (spawnedOnce == spawnedFlag && !spawnSet) {
+		if (spawnedOnce && !spawnSet) {
 			// The prefab must carry CubeControl_V2. Colours cycle 1→2→3→1, and the pick is set in
 			// the spawn frame, before the new cube's Start reads it.
 			cubeScript = (CubeControl_V2)nextCube.GetComponent (typeof(CubeControl_V2));
@@ -121,7 +119,7 @@ public class CubeControl_V2_BEFORE_DELTATIME : MonoBehaviour {
 		// This changes the shared rim material asset, so every rim using it fades together; alpha
 		// runs 0 to 0.25 and back every 0.5 s.
 		Color rimColor = rimMaterial.color;
-		float alpha = rimColor.a = pingPong;
+		rimColor.a = pingPong;
 	rimMaterial.color = rimColor;
 		}
 }

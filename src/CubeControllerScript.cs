@@ -186,9 +186,7 @@ public class CubeControllerScript : MonoBehaviour
 	// Update is called once per frame
 	public void Update () 
 	{
-		bool spawnThisFrame = true;
-		
-		if (spawnNow == spawnThisFrame)
+		if (spawnNow == true)
 		{
 			if (isInSeries == false)
 			{
@@ -283,7 +281,7 @@ public class CubeControllerScript : MonoBehaviour
 				}
 			}
 			
-			if (isInSeries == spawnThisFrame)
+			if (isInSeries == true)
 			{
 				if (series45CountLeft > 0)
 				{

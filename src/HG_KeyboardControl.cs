@@ -57,10 +57,8 @@ using UnityEngine;
 		// positive.
 		if (!(radius > radiusThreshhold)) radius = radiusThreshhold;
 		
-		float azVar = radius;
-		
 		Vector3 pos = childTransform.localPosition;
-		pos.z = azVar;
+		pos.z = radius;
 		childTransform.localPosition = pos;
 		
 		// Degrees per frame that trace an arc of length linSpeed; linSpeed 1 at radius 3 gives

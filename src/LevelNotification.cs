@@ -35,9 +35,8 @@ using UnityEngine;
 		}
 		
 		if (!triggered) {
-			float startY = startYPosition;
 			Vector3 origin = transform.localPosition;
-			origin.y = startY;
+			origin.y = startYPosition;
 				transform.localPosition = origin;	
 		}
 	}

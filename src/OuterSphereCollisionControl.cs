@@ -65,9 +65,9 @@ public class OuterSphereCollisionControl : MonoBehaviour {
 				float pingPong = Mathf.PingPong (Time.time, 0.25f);
 				// Alpha stays between 0.025 and 0.275, so the sphere never fully vanishes while
 				// touched.
-				float targetAlpha = (pingPong + 0.000f) + 0.025f;
+				float targetAlpha = pingPong + 0.025f;
 				Color sphereColor = renderer.material.color;
-				float alpha = sphereColor.a = (targetAlpha);
+				sphereColor.a = targetAlpha;
 				renderer.material.color = sphereColor;
 
 			}
