@@ -39,8 +39,8 @@ using UnityEngine;
 		var zMinus = transform.Find("CubeZminus").gameObject;
 		
 		// The integer Range excludes 7, giving 1-6, one value per face.
-		int ranGet = Random.Range(1,7);
-		switch(ranGet) {
+		int randomSide = Random.Range(1,7);
+		switch(randomSide) {
 			case 1:
 				openSide = yPlus; 
 			break;

@@ -347,9 +347,9 @@ public class CubeControllerScript : MonoBehaviour
 						// Keeps the first cube's spawn point where a regular series cube would
 						// trigger: with scale 1, mods 0.1 and -0.1 and 0.7, (1 + 0.1 - 0.1 - 0.1)
 						// * 0.7 = 0.63, and 0.63 / 1.1 gives about 0.573.
-						float tempSFFSN = (nextCubeScript.scaleStart - series45FirstScaleMod + series45RestScaleMod) * series45ScaleToTriggerSpawn;
+						float spawnNextScale = (nextCubeScript.scaleStart - series45FirstScaleMod + series45RestScaleMod) * series45ScaleToTriggerSpawn;
 						
-						nextCubeScript.scaleFractionForSpawnNext = tempSFFSN / nextCubeScript.scaleStart;
+						nextCubeScript.scaleFractionForSpawnNext = spawnNextScale / nextCubeScript.scaleStart;
 					}
 					else
 					{
@@ -463,9 +463,9 @@ public class CubeControllerScript : MonoBehaviour
 					{
 						nextCubeScript.scaleStart = nextCubeScript.scaleStart + series90FirstScaleMod;
 						
-						float tempSFFSN = (nextCubeScript.scaleStart - series90FirstScaleMod + series90RestScaleMod) * series90ScaleToTriggerSpawn;
+						float spawnNextScale = (nextCubeScript.scaleStart - series90FirstScaleMod + series90RestScaleMod) * series90ScaleToTriggerSpawn;
 						
-						nextCubeScript.scaleFractionForSpawnNext = tempSFFSN / nextCubeScript.scaleStart;
+						nextCubeScript.scaleFractionForSpawnNext = spawnNextScale / nextCubeScript.scaleStart;
 					}
 					else
 					{
