@@ -3,11 +3,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test for each job of the main scene, numbered as in GAME.md.</summary>
+/// <summary>One test for each job of the main scene.</summary>
 public class MainSceneJobs : MainScene
 {
 	[Fact]
-	public void Job01_CubesShrinkSpawnTheNextCycleColoursAndGo()
+	public void CubesShrinkSpawnTheNextCycleColoursAndGo()
 	{
 		Build();
 		Shield();
@@ -31,7 +31,7 @@ public class MainSceneJobs : MainScene
 	}
 
 	[Fact]
-	public void Job02_A90SeriesTurnsEachCubeAQuarterFromTheLast()
+	public void A90SeriesTurnsEachCubeAQuarterFromTheLast()
 	{
 		Build();
 		cubes.chanceToSpawnOppositeSeries = 0;
@@ -50,7 +50,7 @@ public class MainSceneJobs : MainScene
 	}
 
 	[Fact]
-	public void Job03_ArrowsTurnThePlayerAboutTheCamerasAxes()
+	public void ArrowsTurnThePlayerAboutTheCamerasAxes()
 	{
 		Build();
 		Frames(10, "right");
@@ -66,7 +66,7 @@ public class MainSceneJobs : MainScene
 	}
 
 	[Fact]
-	public void Job04_TheCameraHolderEasesToThePlayersRotation()
+	public void TheCameraHolderEasesToThePlayersRotation()
 	{
 		Build();
 		Shield();
@@ -79,7 +79,7 @@ public class MainSceneJobs : MainScene
 	}
 
 	[Fact]
-	public void Job05_TheCameraWaitsAtMidHeightThenBounces()
+	public void TheCameraWaitsAtMidHeightThenBounces()
 	{
 		Build(0, 9);
 		Shield();
@@ -98,7 +98,7 @@ public class MainSceneJobs : MainScene
 	}
 
 	[Fact]
-	public void Job06_TouchingALiveCubeEndsTheRun()
+	public void TouchingALiveCubeEndsTheRun()
 	{
 		Build();
 		Restart();
@@ -118,7 +118,7 @@ public class MainSceneJobs : MainScene
 	}
 
 	[Fact]
-	public void Job07_RestartClearsTheCubesAndRevivesTheHitOne()
+	public void RestartClearsTheCubesAndRevivesTheHitOne()
 	{
 		Build();
 		Restart();
@@ -140,7 +140,7 @@ public class MainSceneJobs : MainScene
 	}
 
 	[Fact]
-	public void Job08_TheGameOpensOnTheTitleWithTheBest()
+	public void TheGameOpensOnTheTitleWithTheBest()
 	{
 		Build(12.34f);
 		Assert.True(player.dead);
@@ -158,7 +158,7 @@ public class MainSceneJobs : MainScene
 	}
 
 	[Fact]
-	public void Job09_CreditsResetTheBestAndEscapeQuits()
+	public void CreditsResetTheBestAndEscapeQuits()
 	{
 		Build(5);
 		Frames(1, "c");
@@ -179,7 +179,7 @@ public class MainSceneJobs : MainScene
 	}
 
 	[Fact]
-	public void Job10_MusicJumpsBetweenSpotsAndMutes()
+	public void MusicJumpsBetweenSpotsAndMutes()
 	{
 		Build();
 		Assert.False(player.audio.isPlaying);
@@ -204,7 +204,7 @@ public class MainSceneJobs : MainScene
 	}
 
 	[Fact]
-	public void Job11_TheTimerCountsFlashesANewBestAndSavesIt()
+	public void TheTimerCountsFlashesANewBestAndSavesIt()
 	{
 		Build(0.5f);
 		Shield();
@@ -227,7 +227,7 @@ public class MainSceneJobs : MainScene
 	}
 
 	[Fact]
-	public void Job12_TheFloatingReadoutFollowsThePlayer()
+	public void TheFloatingReadoutFollowsThePlayer()
 	{
 		Build(0.2f);
 		Transform floating = GameObject.Find("FloatingTimeReadout").transform;
@@ -242,7 +242,7 @@ public class MainSceneJobs : MainScene
 	}
 
 	[Fact]
-	public void Job13_NotificationsRiseOnANewBestAndALevel()
+	public void NotificationsRiseOnANewBestAndALevel()
 	{
 		Build(0.2f, 9.5f);
 		Transform best = GameObject.Find("HighscoreNotification").transform, level = GameObject.Find("LevelNotification").transform;
@@ -256,7 +256,7 @@ public class MainSceneJobs : MainScene
 	}
 
 	[Fact]
-	public void Job14_ARimPushesThePlayerBack()
+	public void ARimPushesThePlayerBack()
 	{
 		Build();
 		Shield();
@@ -276,7 +276,7 @@ public class MainSceneJobs : MainScene
 	}
 
 	[Fact]
-	public void Job15_TheOuterSphereShowsWhereEdgesReachIt()
+	public void TheOuterSphereShowsWhereEdgesReachIt()
 	{
 		Build();
 		MeshRenderer outer = Scenes.Find<MeshRenderer>("OuterSphere");
@@ -289,7 +289,7 @@ public class MainSceneJobs : MainScene
 	}
 
 	[Fact]
-	public void Job16_SceneExtrasDoTheirPart()
+	public void SceneExtrasDoTheirPart()
 	{
 		Build();
 		Assert.Equal(60, Application.targetFrameRate);

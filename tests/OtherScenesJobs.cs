@@ -2,11 +2,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test for each job of the hg and proto scenes, numbered as in GAME.md.</summary>
+/// <summary>One test for each job of the hg and proto scenes.</summary>
 public class OtherScenesJobs : MainScene
 {
 	[Fact]
-	public void Job17_TurningMovesTheHolderAndTheRigFollows()
+	public void TurningMovesTheHolderAndTheRigFollows()
 	{
 		Scenes.BuildHg();
 		HG_KeyboardControl steering = Scenes.Find<HG_KeyboardControl>("PlayerHolder");
@@ -27,7 +27,7 @@ public class OtherScenesJobs : MainScene
 	}
 
 	[Fact]
-	public void Job18_TheFirstCubesOpenAFaceAndAlternateMaterials()
+	public void TheFirstCubesOpenAFaceAndAlternateMaterials()
 	{
 		Scenes.BuildProto();
 		Frames(1);
@@ -44,7 +44,7 @@ public class OtherScenesJobs : MainScene
 	}
 
 	[Fact]
-	public void Job19_TheCubeBeforeDeltaTimeHandsItsColourToA_V2Cube()
+	public void TheCubeBeforeDeltaTimeHandsItsColourToA_V2Cube()
 	{
 		Scenes.BuildProto();
 		Frames(1);
@@ -60,7 +60,7 @@ public class OtherScenesJobs : MainScene
 	}
 
 	[Fact]
-	public void Job20_TheCameraLooksAtTheOriginMirroredWithADriftingBackground()
+	public void TheCameraLooksAtTheOriginMirroredWithADriftingBackground()
 	{
 		Scenes.BuildProto();
 		Frames(1);
