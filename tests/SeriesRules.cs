@@ -40,6 +40,8 @@ public class SeriesRules : MainScene
 	{
 		Chances(100, 0, 0, 12);
 		cubes.chanceOppositeSpawns90 = 100;
+		// The repeat roll passes at or below the chance plus timer / 4, here -4 + 3, so it never does.
+		cubes.chanceToRepeatOppositeSeries = -4;
 		CubeControl_V2 first = Spawn(), second = Spawn();
 		Assert.Equal((first.transform.eulerAngles.z + 180) % 360, second.startRotZ, 2);
 		Assert.Equal(cubes.seriesOppositeRimMod, second.rimAlphaModifier);
